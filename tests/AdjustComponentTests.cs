@@ -106,8 +106,11 @@ namespace Adjust.Tests
             return message;
         }
 
-        private void AssertMovedLater(double seconds, DateTime adjustedBefore, DateTime offsetBefore)
+        /// <summary>Runs the action and asserts that both start times moved that many seconds later.</summary>
+        private void AssertMovesLater(double seconds, Action act)
         {
+            DateTime adjustedBefore = state.AdjustedStartTime, offsetBefore = state.StartTimeWithOffset;
+            act();
             Assert.Equal(TimeSpan.FromSeconds(seconds), state.AdjustedStartTime - adjustedBefore);
             Assert.Equal(TimeSpan.FromSeconds(seconds), state.StartTimeWithOffset - offsetBefore);
         }
@@ -131,17 +134,13 @@ namespace Adjust.Tests
         [Fact]
         public void SubtractMovesBothStartTimesLater()
         {
-            DateTime adjusted = state.AdjustedStartTime, offset = state.StartTimeWithOffset;
-            InDialog(dialog => Enter(dialog, "subtractBox", "subtractButton", "1.5"));
-            AssertMovedLater(1.5, adjusted, offset);
+            AssertMovesLater(1.5, () => InDialog(dialog => Enter(dialog, "subtractBox", "subtractButton", "1.5")));
         }
 
         [Fact]
         public void AddMovesBothStartTimesEarlier()
         {
-            DateTime adjusted = state.AdjustedStartTime, offset = state.StartTimeWithOffset;
-            InDialog(dialog => Enter(dialog, "addBox", "addButton", "2.25"));
-            AssertMovedLater(-2.25, adjusted, offset);
+            AssertMovesLater(-2.25, () => InDialog(dialog => Enter(dialog, "addBox", "addButton", "2.25")));
         }
 
         [Fact]
@@ -157,9 +156,7 @@ namespace Adjust.Tests
             var next = new AdjustFactory().Create(state);
             try
             {
-                DateTime adjusted = state.AdjustedStartTime, offset = state.StartTimeWithOffset;
-                next.ContextMenuControls["Remove Loads"]();
-                AssertMovedLater(2.5, adjusted, offset);
+                AssertMovesLater(2.5, next.ContextMenuControls["Remove Loads"]);
             }
             finally
             {
@@ -171,14 +168,12 @@ namespace Adjust.Tests
         [Fact]
         public void BadEntriesShowAMessageAndMoveNothing()
         {
-            DateTime adjusted = state.AdjustedStartTime, offset = state.StartTimeWithOffset;
-            InDialog(dialog =>
+            AssertMovesLater(0, () => InDialog(dialog =>
             {
                 Assert.Equal("Invalid entry", EnterForMessage(dialog, "subtractBox", "subtractButton", "abc"));
                 Assert.Equal("Entry was too large", EnterForMessage(dialog, "addBox", "addButton", "99999999999"));
                 Assert.Equal("Entry was too large", EnterForMessage(dialog, "loadingTimesBox", "setButton", "1.99999999999"));
-            });
-            AssertMovedLater(0, adjusted, offset);
+            }));
             Assert.False(File.Exists("loadSetting.dat"));
         }
 
@@ -197,11 +192,7 @@ namespace Adjust.Tests
             InDialog(dialog =>
             {
                 foreach (var entry in new[] { Tuple.Create(".25", 0.25), Tuple.Create("2.05", 2.05), Tuple.Create("2.345678", 2.345), Tuple.Create("7", 7.0) })
-                {
-                    DateTime adjusted = state.AdjustedStartTime, offset = state.StartTimeWithOffset;
-                    Enter(dialog, "subtractBox", "subtractButton", entry.Item1);
-                    AssertMovedLater(entry.Item2, adjusted, offset);
-                }
+                    AssertMovesLater(entry.Item2, () => Enter(dialog, "subtractBox", "subtractButton", entry.Item1));
             });
         }
     }
