@@ -31,7 +31,6 @@ namespace Adjust.Tests
 
         public void Dispose()
         {
-            ((AdjustComponent)component).adjustForm.Dispose();
             component.Dispose();
             host.Dispose();
             File.Delete("loadSetting.dat");
@@ -129,6 +128,8 @@ namespace Adjust.Tests
                 Assert.True(dialog.Modal);
                 Assert.Same(host, dialog.Owner);
             });
+            component.Dispose();
+            Assert.True(((AdjustComponent)component).adjustForm.IsDisposed);
         }
 
         [Fact]
@@ -160,7 +161,6 @@ namespace Adjust.Tests
             }
             finally
             {
-                ((AdjustComponent)next).adjustForm.Dispose();
                 next.Dispose();
             }
         }
@@ -191,7 +191,7 @@ namespace Adjust.Tests
         {
             InDialog(dialog =>
             {
-                foreach (var entry in new[] { Tuple.Create(".25", 0.25), Tuple.Create("2.05", 2.05), Tuple.Create("2.345678", 2.345), Tuple.Create("7", 7.0) })
+                foreach (var entry in new[] { Tuple.Create(".25", 0.25), Tuple.Create("2.05", 2.05), Tuple.Create("2.345678", 2.345), Tuple.Create("7", 7.0), Tuple.Create("-1.5", -1.5) })
                     AssertMovesLater(entry.Item2, () => Enter(dialog, "subtractBox", "subtractButton", entry.Item1));
             });
         }

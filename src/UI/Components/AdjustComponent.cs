@@ -120,11 +120,12 @@ namespace LiveSplit.UI.Components
 
         /// <summary>
         /// Unsubscribes from the state's start event so the state does not keep this component
-        /// reachable.
+        /// reachable, and disposes the dialog.
         /// </summary>
         public void Dispose()
         {
             State.OnStart -= State_OnStart;
+            adjustForm.Dispose();
         }
     }
 }

@@ -72,7 +72,7 @@ namespace LiveSplit.Adjust.UI.Components
             loadingSeconds = -int.Parse(loadingTimeSplit[0]);
             loadingMilliseconds = -int.Parse(loadingTimeSplit[1]);
 
-            loadingValueLabel.Text = loadingTimeSplit[0] + "." + loadingTimeSplit[1] + " )";
+            loadingValueLabel.Text = loadingTimeSplit[0] + "." + loadingTimeSplit[1].TrimStart('-') + " )";
         }
 
         private void subtractButton_Click(System.Object sender, System.EventArgs e)
@@ -89,7 +89,7 @@ namespace LiveSplit.Adjust.UI.Components
                 timeEntered = subtractBox.Text;
                 string[] timeSplit = parseTimeEntered(timeEntered);
                 // "0000" is the parser's rejection marker. It is never a real milliseconds value,
-                // because real ones are always "0" or exactly three digits.
+                // because real ones are always "0" or three digits, signed when negative.
                 if (timeSplit[1] == "0000")
                 {
                     return;
@@ -140,7 +140,7 @@ namespace LiveSplit.Adjust.UI.Components
                 {
                     return;
                 }
-                loadingValueLabel.Text = timeSplit[0] + "." + timeSplit[1] + " )";
+                loadingValueLabel.Text = timeSplit[0] + "." + timeSplit[1].TrimStart('-') + " )";
                 loadingSeconds = -int.Parse(timeSplit[0]);
                 loadingMilliseconds = -int.Parse(timeSplit[1]);
 
@@ -156,8 +156,9 @@ namespace LiveSplit.Adjust.UI.Components
         /// <summary>
         /// Returns { seconds, milliseconds } as strings. Milliseconds are normalised to three
         /// digits, so "1.5" gives { "1", "500" }, "2.345678" gives { "2", "345" }, ".25" gives {
-        /// "0", "250" } and "7" gives { "7", "0" }. Values outside the int range show a message and
-        /// return { "0", "0000" }.
+        /// "0", "250" } and "7" gives { "7", "0" }. A negative entry is negative in both parts, so
+        /// "-1.5" gives { "-1", "-500" }. Values outside the int range show a message and return {
+        /// "0", "0000" }.
         /// </summary>
         private string[] parseTimeEntered(string time)
         {
@@ -198,6 +199,8 @@ namespace LiveSplit.Adjust.UI.Components
                 }
 
                 milliseconds = new string(charArr);
+                if (seconds.StartsWith("-"))
+                    milliseconds = "-" + milliseconds;
             }
             else
             {
