@@ -175,14 +175,12 @@ namespace LiveSplit.Adjust.UI.Components
                     seconds = "0";
                 }
 
-                int temp, temp2;
-                if (!int.TryParse(seconds, out temp) || !int.TryParse(milliseconds, out temp2))
+                int temp, tempMilliseconds;
+                if (!int.TryParse(seconds, out temp) || !int.TryParse(milliseconds, out tempMilliseconds))
                 {
                     MessageBox.Show("Entry was too large");
                     return new string[2] { "0", "0000" };
                 }
-
-                int tempMilliseconds = int.Parse(milliseconds);
 
                 // Right-padding treats the digits as a decimal fraction: "05" becomes "050", which
                 // is 50 ms. Digits past the third are dropped.
