@@ -212,8 +212,7 @@ namespace LiveSplit.Adjust.UI.Components
                 milliseconds = "0";
             }
 
-            string[] returnArr = new string[2] { seconds, milliseconds };
-            return returnArr;
+            return new string[2] { seconds, milliseconds };
         }
 
         private int convertMilliseconds(int milliseconds)
