@@ -184,7 +184,7 @@ namespace LiveSplit.Adjust.UI.Components
 
                 // Right-padding treats the digits as a decimal fraction: "05" becomes "050", which
                 // is 50 ms. Digits past the third are dropped.
-                string tempString = milliseconds.PadRight(3, '0');
+                string paddedMilliseconds = milliseconds.PadRight(3, '0');
 
                 char[] charArr;
                 if (tempMilliseconds == 0)
@@ -193,7 +193,7 @@ namespace LiveSplit.Adjust.UI.Components
                 }
                 else
                 {
-                    charArr = new char[3] { tempString[0], tempString[1], tempString[2] };
+                    charArr = new char[3] { paddedMilliseconds[0], paddedMilliseconds[1], paddedMilliseconds[2] };
                 }
 
                 milliseconds = new string(charArr);
